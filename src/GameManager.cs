@@ -48,6 +48,7 @@ public class GameManager : MonoBehaviour
     public void PreLevelFailUI()
     {
         mg_preLevelFailUI.SetActive(true);
+        StartCoroutine("ClosePrefailPopUpAutomatic");
 
         if ((PlayerPrefs.HasKey("UnlockResumes")))
         {
@@ -174,6 +175,8 @@ public class GameManager : MonoBehaviour
         {
 			AdsManager.Instance.SetStatus(ReachedPage.InGame, 0);
         }
+        // Gameplay begins once the opening fade (0.6 s, then 1.0 s) is over.
+        StartCoroutine(DelayInGameStart(1.6f));
     }
 
 
@@ -310,8 +313,7 @@ public class GameManager : MonoBehaviour
             // which gives 2 stars. Ten percent or less gives 1 star, and above 60% gives 3.
             if (((int)(mf_remainingTime / mf_timeSetInitial * 100)) <= 10)
             {
-                // LevelCompleteUI receives 4 while StarCheck records 1.
-                UIHandler.staticscript.LevelCompleteUI(4);
+                UIHandler.staticscript.LevelCompleteUI(1);
                 StarCheck(1);
             }
             else if (((int)(mf_remainingTime / mf_timeSetInitial * 100)) > 10 && ((int)(mf_remainingTime / mf_timeSetInitial * 100)) <= 60)
@@ -442,10 +444,12 @@ public class GameManager : MonoBehaviour
     
     public void Resume()
     {
+        Time.timeScale = 1;
     }
 
     public void Pause()
     {
+        Time.timeScale = 0;
     }
 
     /// <summary>
@@ -596,6 +600,7 @@ public class GameManager : MonoBehaviour
     public void SelectVehicle(int index)
     {
         selectedCarIndex = index;
+        StaticVariables.sv_iselectedCar = index;
     }
 
     public void RewardVideoAndGo()
