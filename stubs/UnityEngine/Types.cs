@@ -42,7 +42,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
     }
 
     public struct Color
@@ -58,7 +57,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ConfigurableJointMotion { Locked, Limited, Free }
+    public enum ConfigurableJointMotion { Locked, Limited }
 
     public class Collider : Component
     {
