@@ -388,7 +388,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void PreLevelFail()
     {
-        if (StaticVariables.enum_GameState != e_GameState.Gameplay)
+        if (StaticVariables.enum_GameState != e_GameState.Gameplay || mg_preLevelFailUI.activeSelf)
             return;
 
         Debug.Log("pre game fail");
@@ -558,7 +558,7 @@ public class GameManager : MonoBehaviour
         {
             Application.LoadLevel(Application.loadedLevel);
         }
-        else if (SavePointHandler._instance.LastSavePointTransformTrailer == null)
+        else
         {
             RCCCUrrentCar.repairNow = true;
             // The large handbrake value and disabled gravity hold the car still while it is

@@ -201,7 +201,7 @@ public class GameTests
         Assert.True(Game.mg_preLevelFailUI.activeSelf);
         Assert.False(SoundManager.staticscript.ma_inGameMusic.isPlaying);
         Assert.True(SoundManager.staticscript.ma_levelFail.isPlaying);
-        Play("wait 4.9");
+        Play("wait 2", "click GameManager PreLevelFail", "wait 2.9");
         Assert.Equal(e_GameState.Gameplay, StaticVariables.enum_GameState);
         Play("wait 0.2");
         Assert.Equal(e_GameState.LevelFail, StaticVariables.enum_GameState);
@@ -226,6 +226,7 @@ public class GameTests
         Play("wait 2", "enter SavePoint1", "click GameManager PreLevelFail");
         RCC_CarControllerV3 _car = Game.mg_playerCarArray[1].GetComponent<RCC_CarControllerV3>();
         ConfigurableJoint _joint = Game.mg_playerCarArrayTrailer[1].GetComponent<ConfigurableJoint>();
+        SavePointHandler._instance.LastSavePointTransformTrailer = _joint.transform;
         Game.checkLevelFailVideo = true;
         Game.RewardVideoAndGo();
         Assert.False(Game.mg_preLevelFailUI.activeSelf);
