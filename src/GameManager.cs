@@ -283,9 +283,6 @@ public class GameManager : MonoBehaviour
 
         if (script_levelData.enum_missionType == e_MissionType.Crash)
         {
-            float minutes = Mathf.Floor(mf_playTime / 60);
-            float seconds = mf_playTime % 60;
-
             // In Crash missions every branch awards 3 stars, so play time does not affect the
             // result.
             if (mf_playTime <= 45)

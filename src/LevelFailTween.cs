@@ -93,7 +93,6 @@ public class LevelFailTween : MonoBehaviour
             AdsManager.Instance.ShowRewardedVideo(RewardType.WatchToResume);
         }   
         Debug.Log("continue button clicked");
-        GameObject _carSelectedInScene = GameObject.Find("Pivot");
     }
     public void CloseButtonClicked()
     {
